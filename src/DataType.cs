@@ -365,7 +365,7 @@ public class TileAttr {
   public int grs;
   public bool HasGrass { get { return grs > 0; } }
 
-  public void setTile(int gnd, ItemAttr obj, EnemyAttr enm, int grs) {
+  public void setTile(int gnd, ItemAttr obj = null, EnemyAttr enm = null, int grs = 0) {
     this.gnd = gnd;
     // Cells without ground never hold an item, enemy or grass, whatever values are passed in.
     if (HasGround) {
@@ -742,5 +742,71 @@ public class FloorAttr {
     // With an empty item list this returns 0, which is not a valid index.
     int index = UnityEngine.Random.Range(0, this.itemIDs.Count);
     return index;
+  }
+}
+
+public enum ItemType { none, csm, cast, eqp, cntn, meld, identify, dispel, cnst }
+
+// Only these two: EqpData row names are built from these names.
+public enum EqpType { Weapon, Shield }
+
+public enum InvType { inv, cntn }
+
+public enum ItemFx { Food, Heal, Scan, Dmg, Weed, Bomb, Cntn, ForgeWeapon, ForgeShield, Meld, Dispel, Identify }
+
+// Every member needs a ModData row, since tGetRandomEnum<ModType> may pick any.
+public enum ModType {
+  Virtical, Horizontal, Cross, Xmark,
+  xPlant, xAnimal, xInsect, xReptile, xFloating, xAquatic, xElement, xUndead, xEvil,
+  Hit, Critical, Evade, AntiRustW, AntiRustS
+}
+
+public enum ModTriggerType { Active, Passive }
+
+public enum BuffType { Poison, Paralysis, Blind }
+
+public enum EnemySkl { None, plantGrass, cutGrass, hideGrass, curseItem, rustEqp }
+
+public enum EnemyType { Mob, Elite, MidBoss, Boss }
+
+public enum FamilyType { Plant, Animal, Insect, Reptile, Floating, Aquatic, Element, Undead, Evil }
+
+// Values match TileAttr's HasGround, HasStair, HasDoor and HasPortal.
+public enum GroundType { water = -1, ground = 0, stair = 1, door = 2, portal = 3 }
+
+public enum SklTrigger { OnVisible, OnDeath }
+
+public enum SfxType { Attack, Miss, Pickup, Cancel }
+
+public enum StoneType { Free, Paid }
+
+/// <summary>
+/// A container item: holds up to maxCntnSize items, each in its own slot.
+/// </summary>
+[Serializable]
+public class CntnAttr : ItemAttr {
+  public int maxCntnSize;
+  public List<ItemAttr> itemList = new List<ItemAttr>();
+
+  public void setCntnSize(int size) {
+    maxCntnSize = size;
+  }
+
+  /// <summary>
+  /// slot -1 takes the first free slot. Refuses a full container, a taken or out-of-range slot
+  /// and the container itself.
+  /// </summary>
+  public bool addItemToCntn(ItemAttr ia, int slot = -1) {
+    if (ia == this || itemList.Count >= maxCntnSize) return false;
+
+    if (slot < 0) {
+      slot = Enumerable.Range(0, maxCntnSize).First(x => !itemList.Exists(y => y.getInvSlot() == x));
+    } else if (slot >= maxCntnSize || itemList.Exists(x => x.getInvSlot() == slot)) {
+      return false;
+    }
+
+    ia.setInvSlot(slot, InvType.cntn);
+    itemList.Add(ia);
+    return true;
   }
 }

@@ -2,7 +2,126 @@ namespace Google2u
 {
 	using System;
 	using System.Collections.Generic;
+	using System.Globalization;
 	using UnityEngine;
+	/// <summary>
+	/// One weapon or shield record; numeric cells that fail to parse are logged and the field stays 0.
+	/// </summary>
+	[System.SerializableAttribute]
+	public class EqpDataRow : IGoogle2uRow
+	{
+		public int _index;
+		public int _sprID;
+		public List<string> _name;
+		public List<string> _des;
+		public string _eqpType;
+		public int _durability;
+		public int _atk;
+		public int _rAtk;
+		public int _def;
+		public List<string> _mod;
+		public float _modRate;
+		/// <summary>
+		/// __ID is accepted but not stored.
+		/// </summary>
+		public EqpDataRow (string __ID, string __index, string __sprID, string __name, string __des, string __eqpType, string __durability, string __atk, string __rAtk, string __def, string __mod, string __modRate)
+		{
+			_name = new List<string> ();
+			_des = new List<string> ();
+			_mod = new List<string> ();
+			
+			int _index_prop;
+			if(int.TryParse(__index, NumberStyles.Any, CultureInfo.InvariantCulture, out _index_prop))
+			{
+				_index = _index_prop;
+			}
+			else
+			{
+				UnityEngine.Debug.LogError("Failed To Convert _index string: " + __index + " to int");
+			}
+			
+			int _sprID_prop;
+			if(int.TryParse(__sprID, NumberStyles.Any, CultureInfo.InvariantCulture, out _sprID_prop))
+			{
+				_sprID = _sprID_prop;
+			}
+			else
+			{
+				UnityEngine.Debug.LogError("Failed To Convert _sprID string: " + __sprID + " to int");
+			}
+			
+			string[] name_prop = __name.Split("|".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+			for (int i=0; i<name_prop.Length; i++)
+			{
+				_name.Add(name_prop[i].Trim());
+			}
+			
+			string[] des_prop = __des.Split("|".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+			for (int i=0; i<des_prop.Length; i++)
+			{
+				_des.Add(des_prop[i].Trim());
+			}
+			
+			_eqpType = __eqpType.Trim();
+			
+			int _durability_prop;
+			if(int.TryParse(__durability, NumberStyles.Any, CultureInfo.InvariantCulture, out _durability_prop))
+			{
+				_durability = _durability_prop;
+			}
+			else
+			{
+				UnityEngine.Debug.LogError("Failed To Convert _durability string: " + __durability + " to int");
+			}
+			
+			int _atk_prop;
+			if(int.TryParse(__atk, NumberStyles.Any, CultureInfo.InvariantCulture, out _atk_prop))
+			{
+				_atk = _atk_prop;
+			}
+			else
+			{
+				UnityEngine.Debug.LogError("Failed To Convert _atk string: " + __atk + " to int");
+			}
+			
+			int _rAtk_prop;
+			if(int.TryParse(__rAtk, NumberStyles.Any, CultureInfo.InvariantCulture, out _rAtk_prop))
+			{
+				_rAtk = _rAtk_prop;
+			}
+			else
+			{
+				UnityEngine.Debug.LogError("Failed To Convert _rAtk string: " + __rAtk + " to int");
+			}
+			
+			int _def_prop;
+			if(int.TryParse(__def, NumberStyles.Any, CultureInfo.InvariantCulture, out _def_prop))
+			{
+				_def = _def_prop;
+			}
+			else
+			{
+				UnityEngine.Debug.LogError("Failed To Convert _def string: " + __def + " to int");
+			}
+			
+			// An empty cell gives an empty list.
+			string[] mod_prop = __mod.Split("|".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+			for (int i=0; i<mod_prop.Length; i++)
+			{
+				_mod.Add(mod_prop[i].Trim());
+			}
+			
+			float _modRate_prop;
+			if(float.TryParse(__modRate, NumberStyles.Any, CultureInfo.InvariantCulture, out _modRate_prop))
+			{
+				_modRate = _modRate_prop;
+			}
+			else
+			{
+				UnityEngine.Debug.LogError("Failed To Convert _modRate string: " + __modRate + " to float");
+			}
+		}
+	}
 	/// <summary>
 	/// Singleton table of every weapon and shield row; the row order in the constructor is what
 	/// ties each rowIds value to its row.
