@@ -310,7 +310,7 @@ public class GameScene
 
     /// <summary>
     /// What the screen shows under the object: each active text that is not empty and each active
-    /// image with a sprite, by object name.
+    /// image with a sprite other than the empty one, by object name.
     /// </summary>
     public OrderedDictionary<string, string> screen(Transform root = null)
     {
@@ -332,7 +332,7 @@ public class GameScene
         var tmp = tf.GetComponent<TextMeshProUGUI>();
         if (tmp != null && tmp.text != string.Empty) ret[tf.name] = tmp.text;
         var img = tf.GetComponent<Image>();
-        if (img != null && img.sprite != null) ret[tf.name] = "[" + img.sprite.name + "]";
+        if (img != null && img.sprite != null && img.sprite != DBMgr.Instance.emptySpr) ret[tf.name] = "[" + img.sprite.name + "]";
         for (int i = 0; i < tf.childCount; i++)
         {
             screen(tf.GetChild(i), ret);

@@ -159,36 +159,36 @@ namespace Google2u
 		public List<EnemyDataRow> Rows = new List<EnemyDataRow> ();
 		private EnemyData ()
 		{
-			Rows.Add (new EnemyDataRow ("enm0","0","160","草スライム|Grass Slime","4","2","0","3","Plant","3","","","plantGrass"));
-			Rows.Add (new EnemyDataRow ("enm1","1","161","野ネズミ|Field Mouse","3","2","0","3","Animal","2","","",""));
-			Rows.Add (new EnemyDataRow ("enm2","2","162","大ネズミ|Giant Rat","10","3","1","10","Animal","3","","",""));
-			Rows.Add (new EnemyDataRow ("enm3","3","163","草の番人|Grass Warden","18","3","1","15","Plant","3","plantGrass","","cutGrass"));
-			Rows.Add (new EnemyDataRow ("enm4","4","164","スライム王|Slime King","30","4","1","30","Plant","3","","","plantGrass"));
-			Rows.Add (new EnemyDataRow ("enm5","5","165","毒グモ|Poison Spider","5","3","0","4","Insect","3","","",""));
-			Rows.Add (new EnemyDataRow ("enm6","6","166","カマキリ|Mantis","4","3","1","4","Insect","2","","","cutGrass"));
-			Rows.Add (new EnemyDataRow ("enm7","7","167","森オオカミ|Forest Wolf","12","4","1","12","Animal","2","","",""));
-			Rows.Add (new EnemyDataRow ("enm8","8","168","トレント|Treant","22","4","1","18","Plant","4","plantGrass","","plantGrass"));
-			Rows.Add (new EnemyDataRow ("enm9","9","169","女王蜂|Queen Hornet","35","5","2","35","Insect|Floating","3","","",""));
-			Rows.Add (new EnemyDataRow ("enm10","10","170","大ガエル|Big Frog","6","3","1","5","Aquatic|Animal","3","","",""));
-			Rows.Add (new EnemyDataRow ("enm11","11","171","沼ヘビ|Swamp Snake","5","3","1","5","Reptile","2","","",""));
-			Rows.Add (new EnemyDataRow ("enm12","12","172","ワニ|Crocodile","14","4","2","14","Reptile|Aquatic","3","","rustEqp",""));
-			Rows.Add (new EnemyDataRow ("enm13","13","173","沼の魔女|Swamp Witch","25","4","1","20","Evil","3","","curseItem",""));
-			Rows.Add (new EnemyDataRow ("enm14","14","174","沼の主|Swamp Lord","40","5","2","40","Reptile|Aquatic","3","","rustEqp",""));
-			Rows.Add (new EnemyDataRow ("enm15","15","175","コウモリ|Bat","6","4","1","6","Animal|Floating","2","","",""));
-			Rows.Add (new EnemyDataRow ("enm16","16","176","サビムシ|Rust Beetle","7","4","2","7","Insect","4","","rustEqp",""));
-			Rows.Add (new EnemyDataRow ("enm17","17","177","岩ゴーレム|Rock Golem","16","5","3","16","Element","5","","",""));
-			Rows.Add (new EnemyDataRow ("enm18","18","178","火の精|Fire Spirit","28","5","2","24","Element|Floating","3","","","cutGrass"));
-			Rows.Add (new EnemyDataRow ("enm19","19","179","洞窟の竜|Cave Drake","45","6","2","45","Reptile|Element","3","","rustEqp",""));
-			Rows.Add (new EnemyDataRow ("enm20","20","180","骸骨兵|Skeleton","8","4","1","8","Undead","3","","",""));
-			Rows.Add (new EnemyDataRow ("enm21","21","181","亡霊|Ghost","7","4","1","8","Undead|Floating","3","","curseItem",""));
-			Rows.Add (new EnemyDataRow ("enm22","22","182","呪いの鎧|Cursed Armor","18","5","2","18","Undead","4","","curseItem",""));
-			Rows.Add (new EnemyDataRow ("enm23","23","183","死霊術師|Necromancer","30","5","2","28","Undead|Evil","3","","curseItem",""));
-			Rows.Add (new EnemyDataRow ("enm24","24","184","骸骨王|Bone King","50","6","3","50","Undead","3","","rustEqp",""));
-			Rows.Add (new EnemyDataRow ("enm25","25","185","小悪魔|Imp","9","5","1","9","Evil|Floating","2","","curseItem",""));
-			Rows.Add (new EnemyDataRow ("enm26","26","186","ガーゴイル|Gargoyle","10","5","2","10","Evil|Element","4","","",""));
-			Rows.Add (new EnemyDataRow ("enm27","27","187","悪魔騎士|Demon Knight","20","6","3","20","Evil","3","","rustEqp",""));
-			Rows.Add (new EnemyDataRow ("enm28","28","188","魔女王|Witch Queen","35","6","2","32","Evil","3","hideGrass","curseItem",""));
-			Rows.Add (new EnemyDataRow ("enm29","29","189","魔王|Demon Lord","60","7","3","60","Evil","3","cutGrass","curseItem",""));
+			Rows.Add (new EnemyDataRow ("enm0","0","160","草スライム|Grass Slime","4","4","0","3","Plant","3","","","plantGrass"));
+			Rows.Add (new EnemyDataRow ("enm1","1","161","野ネズミ|Field Mouse","3","4","0","3","Animal","2","","",""));
+			Rows.Add (new EnemyDataRow ("enm2","2","162","大ネズミ|Giant Rat","10","5","1","10","Animal","3","","",""));
+			Rows.Add (new EnemyDataRow ("enm3","3","163","草の番人|Grass Warden","18","5","1","15","Plant","3","plantGrass","","cutGrass"));
+			Rows.Add (new EnemyDataRow ("enm4","4","164","スライム王|Slime King","30","6","1","30","Plant","3","","","plantGrass"));
+			Rows.Add (new EnemyDataRow ("enm5","5","165","毒グモ|Poison Spider","5","5","0","4","Insect","3","","",""));
+			Rows.Add (new EnemyDataRow ("enm6","6","166","カマキリ|Mantis","4","5","1","4","Insect","2","","","cutGrass"));
+			Rows.Add (new EnemyDataRow ("enm7","7","167","森オオカミ|Forest Wolf","12","6","1","12","Animal","2","","",""));
+			Rows.Add (new EnemyDataRow ("enm8","8","168","トレント|Treant","22","6","1","18","Plant","4","plantGrass","","plantGrass"));
+			Rows.Add (new EnemyDataRow ("enm9","9","169","女王蜂|Queen Hornet","35","7","2","35","Insect|Floating","3","","",""));
+			Rows.Add (new EnemyDataRow ("enm10","10","170","大ガエル|Big Frog","6","5","1","5","Aquatic|Animal","3","","",""));
+			Rows.Add (new EnemyDataRow ("enm11","11","171","沼ヘビ|Swamp Snake","5","5","1","5","Reptile","2","","",""));
+			Rows.Add (new EnemyDataRow ("enm12","12","172","ワニ|Crocodile","14","6","2","14","Reptile|Aquatic","3","","rustEqp",""));
+			Rows.Add (new EnemyDataRow ("enm13","13","173","沼の魔女|Swamp Witch","25","6","1","20","Evil","3","","curseItem",""));
+			Rows.Add (new EnemyDataRow ("enm14","14","174","沼の主|Swamp Lord","40","7","2","40","Reptile|Aquatic","3","","rustEqp",""));
+			Rows.Add (new EnemyDataRow ("enm15","15","175","コウモリ|Bat","6","6","1","6","Animal|Floating","2","","",""));
+			Rows.Add (new EnemyDataRow ("enm16","16","176","サビムシ|Rust Beetle","7","6","2","7","Insect","4","","rustEqp",""));
+			Rows.Add (new EnemyDataRow ("enm17","17","177","岩ゴーレム|Rock Golem","16","7","3","16","Element","5","","",""));
+			Rows.Add (new EnemyDataRow ("enm18","18","178","火の精|Fire Spirit","28","7","2","24","Element|Floating","3","","","cutGrass"));
+			Rows.Add (new EnemyDataRow ("enm19","19","179","洞窟の竜|Cave Drake","45","8","2","45","Reptile|Element","3","","rustEqp",""));
+			Rows.Add (new EnemyDataRow ("enm20","20","180","骸骨兵|Skeleton","8","6","1","8","Undead","3","","",""));
+			Rows.Add (new EnemyDataRow ("enm21","21","181","亡霊|Ghost","7","6","1","8","Undead|Floating","3","","curseItem",""));
+			Rows.Add (new EnemyDataRow ("enm22","22","182","呪いの鎧|Cursed Armor","18","7","2","18","Undead","4","","curseItem",""));
+			Rows.Add (new EnemyDataRow ("enm23","23","183","死霊術師|Necromancer","30","7","2","28","Undead|Evil","3","","curseItem",""));
+			Rows.Add (new EnemyDataRow ("enm24","24","184","骸骨王|Bone King","50","8","3","50","Undead","3","","rustEqp",""));
+			Rows.Add (new EnemyDataRow ("enm25","25","185","小悪魔|Imp","9","7","1","9","Evil|Floating","2","","curseItem",""));
+			Rows.Add (new EnemyDataRow ("enm26","26","186","ガーゴイル|Gargoyle","10","7","2","10","Evil|Element","4","","",""));
+			Rows.Add (new EnemyDataRow ("enm27","27","187","悪魔騎士|Demon Knight","20","8","3","20","Evil","3","","rustEqp",""));
+			Rows.Add (new EnemyDataRow ("enm28","28","188","魔女王|Witch Queen","35","8","2","32","Evil","3","hideGrass","curseItem",""));
+			Rows.Add (new EnemyDataRow ("enm29","29","189","魔王|Demon Lord","60","9","3","60","Evil","3","cutGrass","curseItem",""));
 		}
 		public enum rowIds
 		{
