@@ -33,9 +33,16 @@ public class SaveMgr : SingletonMonoBehaviour<SaveMgr>
         public int crntLv;
         public int crntExp;
         public int cGrassNum;
-        // Each item as JSON, so that a container keeps its size and contents.
-        public List<string> items = new List<string>();
-        public List<bool> isCntn = new List<bool>();
+        public List<SaveItem> items = new List<SaveItem>();
+    }
+
+    // An item as JSON; a container also keeps its contents, which may hold containers too.
+    [Serializable]
+    public class SaveItem
+    {
+        public string item;
+        public bool isCntn;
+        public List<SaveItem> contents = new List<SaveItem>();
     }
 
     [Serializable]
@@ -82,11 +89,7 @@ public class SaveMgr : SingletonMonoBehaviour<SaveMgr>
             crntExp = tPlayer.crntExp,
             cGrassNum = tPlayer.cGrassNum,
         };
-        for (int i = 0; i < tPlayer.itemList.Count; i++)
-        {
-            tData.items.Add(JsonUtility.ToJson(tPlayer.itemList[i]));
-            tData.isCntn.Add(tPlayer.itemList[i] is CntnAttr);
-        }
+        tData.items = tPlayer.itemList.Select(x => tToSaveItem(x)).ToList();
         PlayerPrefs.SetString(continueKey, JsonUtility.ToJson(tData));
     }
 
@@ -115,11 +118,29 @@ public class SaveMgr : SingletonMonoBehaviour<SaveMgr>
         tPlayer.crntLv = tData.crntLv;
         tPlayer.crntExp = tData.crntExp;
         tPlayer.cGrassNum = tData.cGrassNum;
-        tPlayer.itemList.Clear();
-        for (int i = 0; i < tData.items.Count; i++)
+        tPlayer.itemList = tData.items.Select(x => tFromSaveItem(x)).ToList();
+    }
+
+    SaveItem tToSaveItem(ItemAttr ia)
+    {
+        var tCntn = ia as CntnAttr;
+        return new SaveItem
         {
-            tPlayer.itemList.Add(tData.isCntn[i] ? JsonUtility.FromJson<CntnAttr>(tData.items[i]) : JsonUtility.FromJson<ItemAttr>(tData.items[i]));
+            item = JsonUtility.ToJson(ia),
+            isCntn = tCntn != null,
+            contents = tCntn == null ? new List<SaveItem>() : tCntn.itemList.Select(x => tToSaveItem(x)).ToList(),
+        };
+    }
+
+    ItemAttr tFromSaveItem(SaveItem si)
+    {
+        if (!si.isCntn)
+        {
+            return JsonUtility.FromJson<ItemAttr>(si.item);
         }
+        var tCntn = JsonUtility.FromJson<CntnAttr>(si.item);
+        tCntn.itemList = si.contents.Select(x => tFromSaveItem(x)).ToList();
+        return tCntn;
     }
 
     public void deleteContinueData()

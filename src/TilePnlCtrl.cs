@@ -34,6 +34,11 @@ public class TilePnlCtrl : MonoBehaviour
                 // An item that was used or placed leaves the inventory or the container.
                 if (DngnMgr.Instance.itemDropped(tItem, x))
                 {
+                    // A container that leaves is no longer shown in the container panel.
+                    if (PlayerMgr.Instance.cntnPnl.checkCntnItem(tItem))
+                    {
+                        PlayerMgr.Instance.cntnPnl.closePnl();
+                    }
                     switch (tItem.invType)
                     {
                         case InvType.inv:

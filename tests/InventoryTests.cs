@@ -146,6 +146,7 @@ public class InventoryTests
     public void ContainerTakesItemsGivesThemBackAndRefusesWhenFull()
     {
         var scene = TestGame.startDngn();
+        TestGame.clearFloor();
         var player = PlayerMgr.Instance;
         player.chp = 10;
         var pouch = (CntnAttr)TestGame.give(TestGame.item("pouch"), 0);
@@ -183,5 +184,9 @@ public class InventoryTests
         scene.drag("inv5", "inv0");
         Assert.Equal(3, pouch.itemList.Count);
         Assert.Equal(new ItemAttr[] { pouch, potion2 }, player.itemList);
+
+        scene.click("inv0");
+        scene.drag("inv0", "tile40");
+        Assert.False(scene.shown("cntnPnl"));
     }
 }

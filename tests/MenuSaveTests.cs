@@ -94,6 +94,9 @@ public class MenuSaveTests
         TestGame.give(TestGame.eqp("Shield2"), 2);
         var pouch = (CntnAttr)TestGame.give(TestGame.item("pouch"), 3);
         pouch.addItemToCntn(TestGame.item("bread"), 2);
+        var inner = (CntnAttr)TestGame.item("pouch");
+        inner.addItemToCntn(TestGame.item("bomb"));
+        pouch.addItemToCntn(inner, 0);
         scene.click("inv1");
         scene.click("inv2");
         TestGame.setTile(3, GroundType.stair);
@@ -113,6 +116,8 @@ public class MenuSaveTests
         Assert.Equal(new[] { ModType.Hit }, PlayerMgr.Instance.itemList[1].modList);
         scene.click("inv3");
         Assert.Equal("パン", scene.text("cntn2.name"));
+        var saved = (CntnAttr)((CntnAttr)PlayerMgr.Instance.itemList[3]).itemList[1];
+        Assert.Equal("爆弾", saved.itemList[0].itemName);
     }
 
     [Fact]
