@@ -68,9 +68,9 @@ public class TilePnlCtrl : MonoBehaviour
         }
     }
 
+    // updateTileByID sets every part of a tile, so nothing of the last floor stays.
     public void setPnl(List<TileAttr> tiles)
     {
-        initPnl();
         updateAllTiles(tiles);
     }
 
