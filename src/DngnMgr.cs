@@ -541,6 +541,7 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 
 	//敵がプレイヤーを攻撃する
 	public void enemyAttackPlayer( int tileID ){
+		if( !SingletonMonoBehaviour<PlayerMgr>.Instance.IsAlive ) return;
 		isAttackedSbj.OnNext( Unit.Default );
 		var crntEnemy = tileAttrs[tileID].getEnemy();
 
@@ -761,10 +762,16 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 	//プレイヤーによる草刈りを行う
 	public void cutGrassByPlayer( int tileID, bool doEnemySkl=false ){
 		if( tileAttrs[tileID].grs>0 ){
+			//草に隠れていた敵
+			var hiddenList=Enumerable.Range( 0, tileAttrs.Count ).Where( x => tileAttrs[x].HasGrass && tileAttrs[x].EnemyIsAlive ).ToList();
 			int combo=cutConnectedGrass( tileID );
 			// The combo message appears only for regions of 5 or more tiles.
 			if( combo>4 ){
 				SingletonMonoBehaviour<ViewMgr>.Instance.showComboMsg( combo, 0.4f );
+			}
+			//現れた敵の開始スキル
+			if( doEnemySkl ){
+				hiddenList.Where( x => !tileAttrs[x].HasGrass ).ToList().ForEach( x => useEnemySkl( x, SklTrigger.OnVisible ) );
 			}
 		}
 	}
@@ -815,6 +822,7 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 
 	//草を植える
 	public void plantGrass( int tileID, int grassID=1 ){
+		if( !tileAttrs[tileID].HasGround ) return;
 		tileAttrs[tileID].grs=grassID;
 		updateTileByID( tileID );
 	}

@@ -167,7 +167,7 @@ public class IdentifyPnlCtrl : MonoBehaviour
             unknownItemList[i].IsUnknown = false;
             // Identification is also recorded in the dungeon by the item's uid, not only on this
             // item.
-            DngnMgr.Instance.identifyItem(unknownItemList[i].uidNum);
+            if (unknownItemList[i].itemType != ItemType.eqp) DngnMgr.Instance.identifyItem(unknownItemList[i].uidNum);
         }
 
         // The identify item is used up only after every selected item is revealed, and bookings

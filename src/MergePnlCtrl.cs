@@ -189,7 +189,6 @@ public class MergePnlCtrl : MonoBehaviour
                 baseItem.addMod(materialList[i].modList[a]);
             }
         }
-        baseItem.resetDes();
 
         // The base stays: only the meld item and the materials are booked when the booked items
         // are used up.

@@ -31,8 +31,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public override bool Equals(object o) { return base.Equals(o); }
-        public override int GetHashCode() { return base.GetHashCode(); }
     }
 
     public class GameObject : Object
@@ -119,18 +117,16 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Sound is a device: this source only keeps what it was told to play.
+    /// Sound is a device: this source keeps the clip it plays; a one-shot sound is not kept.
     /// </summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public bool loop;
         public bool isPlaying { get; private set; }
-        public List<AudioClip> playedShots = new List<AudioClip>();
 
         public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip shot) { playedShots.Add(shot); }
+        public void PlayOneShot(AudioClip shot) { }
     }
 
     public struct Color
@@ -141,7 +137,6 @@ namespace UnityEngine
         public static Color black { get { return new Color(0f, 0f, 0f); } }
         public static Color green { get { return new Color(0f, 1f, 0f); } }
         public static Color red { get { return new Color(1f, 0f, 0f); } }
-        public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
     }
 
     public struct Vector2
@@ -164,7 +159,6 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static int Abs(int value) { return Math.Abs(value); }
-        public static float Abs(float value) { return Math.Abs(value); }
     }
 
     public static class Random
@@ -175,7 +169,6 @@ namespace UnityEngine
         public static float value { get { return (float)rnd.NextDouble(); } }
         /// <summary>Integers: max is excluded; with max not above min the result is min.</summary>
         public static int Range(int min, int max) { return max <= min ? min : rnd.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)rnd.NextDouble() * (max - min); }
     }
 
     public static class Debug
@@ -187,7 +180,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
     }
 
     /// <summary>
@@ -290,7 +282,6 @@ namespace UnityEngine
                 go.Components.ForEach(c => c.destroyed = true);
             }
             objects.Clear();
-            Time.time = 0f;
         }
 
         /// <summary>Awake on every behaviour, then Start on those of active objects.</summary>
@@ -299,7 +290,6 @@ namespace UnityEngine
         public static void Frame(float deltaTime)
         {
             Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
             RunPending();
             foreach (var mb in Behaviours().Where(x => x.started && x.gameObject.activeInHierarchy).ToList())
             {

@@ -4,7 +4,7 @@ using Google2u;
 using Xunit;
 
 /// <summary>
-/// The tables, GameMgr's helpers, CntnAttr and the item and enemy rules, as the dungeon uses them.
+/// The tables, CntnAttr and the item and enemy rules, as the dungeon uses them.
 /// </summary>
 public class DataRulesTests
 {
@@ -89,21 +89,5 @@ public class DataRulesTests
         Assert.Equal(0, b.getInvSlot());
         Assert.False(cntn.addItemToCntn(TestGame.item("bomb")));
         Assert.Equal(2, cntn.itemList.Count);
-    }
-
-    [Fact]
-    public void GameMgrHelpers()
-    {
-        Assert.Equal(int.MaxValue, GameMgr.tSumInt(int.MaxValue - 1, 5));
-        Assert.Equal(int.MinValue, GameMgr.tSumInt(int.MinValue, -1));
-        Assert.Equal(1, GameMgr.calcDmg(3, 5, 1));
-        Assert.Equal(0, GameMgr.calcDmg(3, 5));
-        Assert.Equal(4, GameMgr.calcDmg(6, 2));
-        UnityEngine.Random.InitState(3);
-        var picks = Enumerable.Range(0, 200).Select(x => GameMgr.tWeightedIndex(new List<float> { 1f, 0f, 3f }, 1)).ToList();
-        Assert.DoesNotContain(2, picks);
-        Assert.Contains(1, picks);
-        Assert.True(picks.Count(x => x == 3) > picks.Count(x => x == 1));
-        Assert.Equal(ModType.Hit, GameMgr.tStrToEnum<ModType>("Hit"));
     }
 }

@@ -45,6 +45,21 @@ public class FloorTests
     }
 
     [Fact]
+    public void UncoveringAnEnemyFiresItsStartSkillButGrowsNoGrassOnWater()
+    {
+        var scene = TestGame.startDngn();
+        TestGame.clearFloor();
+        TestGame.setTile(24, enm: TestGame.enemy("enm3"), grs: 1);
+        TestGame.setTile(17, GroundType.water);
+        TestGame.setTile(8, enm: TestGame.enemy("enm0"), grs: 1);
+
+        scene.click("tile24");
+        Assert.Equal(new[] { true, true, true, false }, new[] { 23, 25, 31, 17 }.Select(x => scene.shown("tile" + x + ".grass")));
+        scene.click("tile8");
+        Assert.DoesNotContain(new[] { 1, 7, 9, 15 }, x => scene.shown("tile" + x + ".grass"));
+    }
+
+    [Fact]
     public void AttackHitsAndTheEnemyStrikesBack()
     {
         var scene = TestGame.startDngn();
@@ -192,12 +207,14 @@ public class FloorTests
         var scene = TestGame.startDngn();
         TestGame.clearFloor();
         TestGame.setTile(10, enm: TestGame.enemy("enm3"));
+        var second = TestGame.setTile(11, enm: TestGame.enemy("enm4")).getEnemy();
+        second.cWaitTime = 0;
         PlayerMgr.Instance.chp = 2;
 
         scene.click("tile10");
         Assert.Equal("0/33", scene.text("hp"));
         Assert.True(scene.shown("result"));
-        Assert.Contains("力尽きた", scene.text("log"));
+        Assert.Single(scene.text("log").Split("力尽きた").Skip(1));
         Assert.Contains("草原 1F", scene.text("resultText"));
         Assert.Equal(dyingColour(), ViewMgr.Instance.uiBgImg.color.r);
     }

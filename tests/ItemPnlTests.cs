@@ -21,6 +21,7 @@ public class ItemPnlTests
         var weapon = TestGame.eqp("Weapon0");
         weapon.IsUnknown = true;
         TestGame.give(weapon, 2);
+        TestGame.give(unknown("wildWeed"), 3);
         Assert.EndsWith("雑草</color>", scene.text("inv1.name"));
 
         scene.click("inv0");
@@ -40,6 +41,7 @@ public class ItemPnlTests
         Assert.False(scene.shown("identifyPnl"));
         Assert.Equal("パン", scene.text("inv1.name"));
         Assert.Equal("ダガー", scene.text("inv2.name"));
+        Assert.EndsWith("雑草</color>", scene.text("inv3.name"));
         Assert.Equal("パン : 空腹を30回復する。", TestGame.item("bread").getItemInfoStr());
         Assert.DoesNotContain(scroll, PlayerMgr.Instance.itemList);
     }
@@ -91,6 +93,7 @@ public class ItemPnlTests
         var baseItem = TestGame.give(TestGame.eqp("Weapon1", ModType.xPlant), 1);
         TestGame.give(TestGame.eqp("Weapon2", ModType.Hit), 2);
         TestGame.give(TestGame.item("bread"), 3);
+        var des = baseItem.itemDes;
 
         scene.click("inv0");
         scene.click("mergeDo");
@@ -105,8 +108,7 @@ public class ItemPnlTests
         Assert.Equal("合成しました", scene.text("alart"));
         Assert.Equal(new[] { ModType.xPlant, ModType.Cross, ModType.Hit }, baseItem.modList);
         Assert.Equal(GameMgr.rarityCol[2] + "ショートソード</color>", scene.text("inv1.name"));
-        Assert.Equal(string.Join("/", baseItem.modList.ConvertAll(x => Google2u.ModData.Instance.GetRow(x.ToString())._name[0])), baseItem.itemDes);
-        Assert.StartsWith(baseItem.getModStr(), baseItem.getItemDes());
+        Assert.Equal(baseItem.getModStr() + " " + des + "基本攻撃力[" + baseItem.atk + "]", baseItem.getItemDes());
         Assert.Equal(new[] { baseItem, PlayerMgr.Instance.itemList[1] }, PlayerMgr.Instance.itemList);
         Assert.Equal(ItemType.csm, PlayerMgr.Instance.itemList[1].itemType);
     }
