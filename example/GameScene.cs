@@ -315,14 +315,7 @@ public class GameScene
     public OrderedDictionary<string, string> screen(Transform root = null)
     {
         var ret = new OrderedDictionary<string, string>();
-        if (root == null)
-        {
-            screen(canvas, ret);
-        }
-        else
-        {
-            screen(root, ret);
-        }
+        screen(root == null ? canvas : root, ret);
         return ret;
     }
 
