@@ -71,6 +71,7 @@ public class CharSelPnlCtrl : MonoBehaviour {
     bgImg.SetActive(true);
     crntCharBtn.initBtn();
     charChangeBtn.gameObject.SetActive(false);
+    crntCharID = PlayerMgr.Instance.getCrntCharID();
     charImg.setSpr(DBMgr.Instance.getCharSprArray(PlayerMgr.Instance.getCrntCharID()).ToList());
 
     for (int a = 0; a < allCharBtns.Count; a++) {

@@ -370,7 +370,7 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 			if( UnityEngine.Random.value<eqpProb ){//ランダムで道具を作る場合			
 				int itemIndex=crntFloorData.getRandomItemIndex();
 				var itemData=ItemData.Instance.GetRow(crntFloorData.itemIDs[itemIndex]);
-				ia.IsUnknown=checkItemIsUnknown(itemIndex);
+				ia.IsUnknown=checkItemIsUnknown(itemData._uidNum);
 				
 				if(itemData._itemType=="cntn"){
 					var cntnIa=new CntnAttr();
@@ -383,6 +383,8 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 					if( UnityEngine.Random.value<crntFloorData.unknownRate ){
 						ia.IsUnknown=true;
 					}
+					cntnIa.IsCursed=ia.IsCursed;
+					cntnIa.IsUnknown=ia.IsUnknown;
 					ia=cntnIa;
 				}
 				else{
@@ -938,8 +940,8 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 			}
 		}
 		else{//行動を起こさない場合
-			// Stairs, doors and portals cost no turn. Each branch checks the same tile after
-			// setTilePnl has rebuilt it, so the flags read the new floor's tile.
+			// Stairs, doors and portals cost no turn. Only the first branch that fits runs, so the
+			// tile that setTilePnl rebuilds on the new floor is not read again.
 			hasNextTurn=false;
 			if( tileAttrs[tileID].HasStair ){//階段の場合
 				crntFloorNum++;
@@ -948,13 +950,13 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 				setTilePnl();
 				SingletonMonoBehaviour<SaveMgr>.Instance.saveContinueData();
 			}
-			if( tileAttrs[tileID].HasDoor ){//隠し通路の場合
+			else if( tileAttrs[tileID].HasDoor ){//隠し通路の場合
 				crntDoorNum++;
 				resetFieldFlags();
 				setTilePnl();
 				SingletonMonoBehaviour<SaveMgr>.Instance.saveContinueData();
 			}
-			if( tileAttrs[tileID].HasPortal ){//ポータルの場合
+			else if( tileAttrs[tileID].HasPortal ){//ポータルの場合
 				unlockNextDngn();
 				SingletonMonoBehaviour<ViewMgr>.Instance.showResultPnl();
 			}

@@ -275,7 +275,6 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
         var tData = Google2u.CharData.Instance.Rows[crntCharID];
         charImg.setSpr(SingletonMonoBehaviour<DBMgr>.Instance.getCharSprArray(crntCharID).ToList());
         MHP = tData._mhp;
-        chp = MHP;
         mHunger = tData._hunger;
         cHunger = mHunger;
 
@@ -296,6 +295,8 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
         crntLv = 1;
         nextExp = 10;
         crntExp = 0;
+        // After the level reset, since MHP counts the level.
+        chp = MHP;
 
         crntWeapon = null;
         crntShield = null;
@@ -938,13 +939,13 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
     public void updatePlayerInfo()
     {
         lvTMP.SetText(string.Format("Lv {0}", crntLv));
-        expBar.value = crntExp;
         expBar.maxValue = nextExp;
+        expBar.value = crntExp;
 
         hpTMP.SetText(string.Format("{0}/{1}", chp, MHP));
         ViewMgr.Instance.changeUICol(IsDying);
-        hpBar.value = chp;
         hpBar.maxValue = MHP;
+        hpBar.value = chp;
 
         hngTMP.SetText(string.Format("{0}/{1}", cHunger, mHunger));
         hungerBar.value = cHunger;

@@ -23,7 +23,7 @@ public class DataRulesTests
     [Fact]
     public void RandomItemsAreEquipmentFromItsRowsOrSizedContainers()
     {
-        TestGame.startDngn();
+        var scene = TestGame.startDngn();
         var items = Enumerable.Range(0, 400).Select(x => DngnMgr.Instance.createRandomItem(1f)).ToList();
 
         var eqps = items.Where(x => x.itemType == ItemType.eqp).ToList();
@@ -32,6 +32,21 @@ public class DataRulesTests
         var cntns = items.OfType<CntnAttr>().ToList();
         Assert.NotEmpty(cntns);
         Assert.All(cntns, x => Assert.InRange(x.maxCntnSize, x.fxVal[0], x.fxVal[1] - 1));
+
+        // A container keeps the floor's curse, and its unknown state is the pouch's (uid 6), not
+        // that of the floor list's index 0.
+        var floor = DngnMgr.Instance.crntFloorData;
+        floor.cursedRate = 1f;
+        floor.unknownRate = 0f;
+        floor.itemIDs = new List<string> { "pouch" };
+        DngnMgr.Instance.isUnknownItem[0] = 2;
+        DngnMgr.Instance.isUnknownItem[6] = 0;
+        cntns = Enumerable.Range(0, 100).Select(x => DngnMgr.Instance.createRandomItem(1f)).OfType<CntnAttr>().ToList();
+        Assert.NotEmpty(cntns);
+        Assert.All(cntns, x => Assert.True(x.IsCursed && x.IsUnknown));
+        TestGame.give(cntns[0], 0);
+        scene.click("inv0");
+        Assert.Equal("呪いで使えない", scene.text("alart"));
     }
 
     [Fact]

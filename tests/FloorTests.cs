@@ -150,6 +150,18 @@ public class FloorTests
         Assert.Equal("草原 2F", scene.text("floorMsg"));
         Assert.Equal("Mid Boss Warning!!", scene.text("alart"));
         Assert.True(PlayerPrefs.HasKey("ContinueData"));
+
+        // Seed 5 puts a door on the forest's 3F at the stair's tile: the player stays on 3F.
+        scene = TestGame.start();
+        DngnMgr.Instance.dngnUnlockFlgs[1] = 1;
+        scene.click("dngn1");
+        DngnMgr.Instance.crntFloorNum = 2;
+        TestGame.clearFloor();
+        TestGame.setTile(3, GroundType.stair);
+        UnityEngine.Random.InitState(5);
+        scene.click("tile3");
+        Assert.True(DngnMgr.Instance.tileAttrs[3].HasDoor);
+        Assert.Equal("3F", scene.text("floor"));
     }
 
     [Fact]

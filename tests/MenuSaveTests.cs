@@ -29,6 +29,22 @@ public class MenuSaveTests
         Assert.Equal("37/37", scene.text("hp"));
         Assert.Equal("6", scene.text("atk"));
         Assert.Equal("char1", scene.sprite("charImg.img"));
+
+        // A run continued with character 1: the panel starts from it, and character 0 can be picked.
+        TestGame.clearFloor();
+        TestGame.setTile(3, GroundType.stair);
+        scene.click("tile3");
+        scene = TestGame.start(prefs);
+        scene.click("continueYes");
+        scene.click("menuBtn");
+        scene.click("giveUp");
+        scene.click("resultBack");
+        scene.click("crntChar");
+        scene.click("charOk");
+        Assert.Equal("charIcon1", scene.sprite("crntChar"));
+        scene.click("crntChar");
+        scene.click("char0");
+        Assert.StartsWith("旅人", scene.text("charSel.text"));
     }
 
     [Fact]
@@ -50,6 +66,7 @@ public class MenuSaveTests
         scene.click("menuBtn");
         scene.click("closeMenu");
         Assert.False(scene.shown("playerMenu"));
+        PlayerMgr.Instance.addExp(30);
         scene.click("menuBtn");
         scene.click("giveUp");
         Assert.True(scene.shown("result"));
@@ -60,6 +77,9 @@ public class MenuSaveTests
         Assert.True(scene.shown("mainMenu"));
         Assert.False(scene.shown("dngnTiles"));
         Assert.Empty(PlayerMgr.Instance.itemList);
+        // The next run starts at Lv 1 with full HP, not the last run's Lv 3 maximum.
+        scene.click("dngn0");
+        Assert.Equal("33/33", scene.text("hp"));
     }
 
     [Fact]
