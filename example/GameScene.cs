@@ -193,7 +193,7 @@ public class GameScene
         view.mergePnl = mergePnl;
 
         // messages
-        view.alartTMP = text("alart", canvas);
+        view.alertTMP = text("alert", canvas);
         view.floorMsgTMP = text("floorMsg", canvas);
         view.comboTMP = text("combo", canvas);
 

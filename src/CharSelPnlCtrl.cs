@@ -42,7 +42,7 @@ public class CharSelPnlCtrl : MonoBehaviour {
             Google2u.CharData.Instance.Rows[temp]._name[GameMgr.Instance.getLangIndex()],
             Google2u.CharData.Instance.Rows[temp]._des[GameMgr.Instance.getLangIndex()]));
         } else {
-          ViewMgr.Instance.showAlartMsg("使用できません。", 1.4f);
+          ViewMgr.Instance.showAlertMsg("使用できません。", 1.4f);
         }
       });
     }

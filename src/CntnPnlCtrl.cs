@@ -86,18 +86,18 @@ public class CntnPnlCtrl : MonoBehaviour
                         PlayerMgr.Instance.useItem(invBtns[index].thisItem);
                         break;
                     case ItemType.eqp:
-                        ViewMgr.Instance.showAlartMsg("装備するにはコンテナから出してください");
+                        ViewMgr.Instance.showAlertMsg("装備するにはコンテナから出してください");
                         break;
                     case ItemType.cntn:
                         break;
                     case ItemType.meld:
-                        ViewMgr.Instance.showAlartMsg("使用するにはコンテナから出してください");
+                        ViewMgr.Instance.showAlertMsg("使用するにはコンテナから出してください");
                         break;
                     case ItemType.dispel:
-                        ViewMgr.Instance.showAlartMsg("使用するにはコンテナから出してください");
+                        ViewMgr.Instance.showAlertMsg("使用するにはコンテナから出してください");
                         break;
                     case ItemType.identify:
-                        ViewMgr.Instance.showAlartMsg("使用するにはコンテナから出してください");
+                        ViewMgr.Instance.showAlertMsg("使用するにはコンテナから出してください");
                         break;
                 }
             });

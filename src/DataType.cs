@@ -272,7 +272,7 @@ public class ItemAttr {
       if (DngnMgr.Instance.checkItemIsUnknown(uidNum)) {
         switch (itemType) {
           case ItemType.cntn: rtnStr = "<#0f0>きゃべつ?</color>"; break;
-          default: rtnStr = "<#0f0>" + DngnMgr.Instance.getUnknonwItemName(uidNum) + "雑草</color>"; break;
+          default: rtnStr = "<#0f0>" + DngnMgr.Instance.getUnknownItemName(uidNum) + "雑草</color>"; break;
         }
       }
     }

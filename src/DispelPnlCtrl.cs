@@ -55,12 +55,12 @@ public class DispelPnlCtrl : MonoBehaviour
             // With no targets the dispel item is kept and the panel stays open.
             if (targetItemList.Count == 0)
             {
-                ViewMgr.Instance.showAlartMsg("解呪するアイテムがありません。");
+                ViewMgr.Instance.showAlertMsg("解呪するアイテムがありません。");
                 return;
             }
 
             doDispel();
-            ViewMgr.Instance.showAlartMsg("解呪しました");
+            ViewMgr.Instance.showAlertMsg("解呪しました");
             closePnl();
         });
     }
@@ -109,7 +109,7 @@ public class DispelPnlCtrl : MonoBehaviour
         //容量いっぱい？
         if (targetItemList.Count >= capacity)
         {
-            ViewMgr.Instance.showAlartMsg("Full");
+            ViewMgr.Instance.showAlertMsg("Full");
             return;
         }
 
@@ -120,7 +120,7 @@ public class DispelPnlCtrl : MonoBehaviour
             //選ばれてないかどうか
             if (PlayerMgr.Instance.IsBookItem(tItem))
             {
-                ViewMgr.Instance.showAlartMsg("すでに選択されています");
+                ViewMgr.Instance.showAlertMsg("すでに選択されています");
                 return;
             }
 

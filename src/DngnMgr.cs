@@ -142,7 +142,7 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 		}
 
 		// Reshuffled for every new run, so each unidentified item gets a different nickname per
-		// run. getUnknonwItemName indexes this list by uidNum, so it needs at least as many names
+		// run. getUnknownItemName indexes this list by uidNum, so it needs at least as many names
 		// as item rows.
 		unknownName=unknownName.OrderBy( x=>Guid.NewGuid() ).ToList();//ランダムにシャッフル
 
@@ -278,17 +278,17 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 		tilePnl.setPnl( tileAttrs );
 
 		//現在の階層情報を表示
-		string msgSrt = string.Format("{0} {1}F", crntDngnName,crntFloorNum);
+		string msgStr = string.Format("{0} {1}F", crntDngnName,crntFloorNum);
 		if( crntDoorNum>0 ){
-			msgSrt+="<#2bd> - Side"+crntDoorNum;
+			msgStr+="<#2bd> - Side"+crntDoorNum;
 		}
 		if( crntFloorData.isMidBoss ){
-			SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg( "Mid Boss Warning!!", 1.4f );
+			SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg( "Mid Boss Warning!!", 1.4f );
 		}
 		if( crntFloorData.isBoss ){
-			SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg( "Boss Warning!!", 1.4f );
+			SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg( "Boss Warning!!", 1.4f );
 		}
-		SingletonMonoBehaviour<ViewMgr>.Instance.showFloorMsg( msgSrt, 0.8f );
+		SingletonMonoBehaviour<ViewMgr>.Instance.showFloorMsg( msgStr, 0.8f );
 	}
 
 
@@ -748,7 +748,7 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 	}
 
 	//対応する不明アイテムの名前を返す
-	public string getUnknonwItemName( int uidNum ){
+	public string getUnknownItemName( int uidNum ){
 		if( uidNum<0 || isUnknownItem.Count <= uidNum ){
 			Debug.Log("wrong uidNum:"+uidNum);
 			return string.Empty;
@@ -803,9 +803,9 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 		updateTileByID(tileID);
 		
 		for(int i=0;i<4;i++){
-			int neiborTileID=checkConnectedGrass( tileID, xID, i );
-			if(neiborTileID>=0){
-				combo+=cutConnectedGrass(neiborTileID);
+			int neighborTileID=checkConnectedGrass( tileID, xID, i );
+			if(neighborTileID>=0){
+				combo+=cutConnectedGrass(neighborTileID);
 			}
 		}
 		return combo;
@@ -814,9 +814,9 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 	//隣接するマスの草マスをチェックし、同じ種類ならそのID、違えば-1を返す
 	private int checkConnectedGrass( int tileID, int grassID, int dirType ){
 		if( checkTileDir( tileID, dirType ) ){
-			int neiborTileID=getTileID( tileID, dirType );
-			if( tileAttrs[neiborTileID].grs==grassID ){
-				return neiborTileID;
+			int neighborTileID=getTileID( tileID, dirType );
+			if( tileAttrs[neighborTileID].grs==grassID ){
+				return neighborTileID;
 			}
 		}
 		return -1;
@@ -934,7 +934,7 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 				SingletonMonoBehaviour<AudioMgr>.Instance.requestSfx(SfxType.Pickup , true);
 			}
 			else{//ポーチがいっぱいで拾えない場合
-				SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg("Full Inventory",1.4f);
+				SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg("Full Inventory",1.4f);
 				SingletonMonoBehaviour<AudioMgr>.Instance.requestSfx(SfxType.Cancel , true);
 				hasNextTurn=false;
 			}
@@ -1094,7 +1094,7 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 		}
 		
 		var landName = DngnData.Instance.GetRow( "dngn"+nextDngnID );
-		SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg( landName._name[SingletonMonoBehaviour<GameMgr>.Instance.getLangIndex()]+ "が解放されました" ,1.4f);
+		SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg( landName._name[SingletonMonoBehaviour<GameMgr>.Instance.getLangIndex()]+ "が解放されました" ,1.4f);
 
 		// Sets the flag to 1 even if the dungeon was already reached further.
 		dngnUnlockFlgs[nextDngnID]=1;

@@ -56,12 +56,12 @@ public class IdentifyPnlCtrl : MonoBehaviour
             // With nothing selected the identify item is kept and the panel stays open.
             if(unknownItemList.Count == 0)
             {
-                ViewMgr.Instance.showAlartMsg("鑑定するアイテムがありません。");
+                ViewMgr.Instance.showAlertMsg("鑑定するアイテムがありません。");
                 return;
             }
 
             doIdentify();
-            ViewMgr.Instance.showAlartMsg("鑑定しました");
+            ViewMgr.Instance.showAlertMsg("鑑定しました");
             closePnl();
         });
     }
@@ -110,7 +110,7 @@ public class IdentifyPnlCtrl : MonoBehaviour
         //容量いっぱい？
         if (unknownItemList.Count >= capacity)
         {
-            ViewMgr.Instance.showAlartMsg("Full");
+            ViewMgr.Instance.showAlertMsg("Full");
             return;
         }
 
@@ -121,7 +121,7 @@ public class IdentifyPnlCtrl : MonoBehaviour
             //選ばれてないかどうか
             if (PlayerMgr.Instance.IsBookItem(tItem))
             {
-                ViewMgr.Instance.showAlartMsg("すでに選択されています");
+                ViewMgr.Instance.showAlertMsg("すでに選択されています");
                 return ;
             }
 

@@ -58,12 +58,12 @@ public class MergePnlCtrl : MonoBehaviour
             // stays open.
             if (materialList.Count == 0)
             {
-                ViewMgr.Instance.showAlartMsg("合成するアイテムがありません。");
+                ViewMgr.Instance.showAlertMsg("合成するアイテムがありません。");
                 return;
             }
 
             doMerge();
-            ViewMgr.Instance.showAlartMsg("合成しました");
+            ViewMgr.Instance.showAlertMsg("合成しました");
             closePnl();
         });
     }
@@ -112,7 +112,7 @@ public class MergePnlCtrl : MonoBehaviour
         //容量いっぱい？(ベース込み)
         if (materialList.Count + 1 >= capacity)
         {
-            ViewMgr.Instance.showAlartMsg("Full");
+            ViewMgr.Instance.showAlertMsg("Full");
             return;
         }
 
@@ -122,14 +122,14 @@ public class MergePnlCtrl : MonoBehaviour
 
             if (tItem.itemType != ItemType.eqp)
             {
-                ViewMgr.Instance.showAlartMsg("装備品を入れてください");
+                ViewMgr.Instance.showAlertMsg("装備品を入れてください");
                 return;
             }
 
             //選ばれてないかどうか
             if (PlayerMgr.Instance.IsBookItem(tItem))
             {
-                ViewMgr.Instance.showAlartMsg("すでに選択されています");
+                ViewMgr.Instance.showAlertMsg("すでに選択されています");
                 return;
             }
 

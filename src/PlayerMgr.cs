@@ -130,7 +130,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
                         useItem(invBtns[temp_i].thisItem);
                         break;
                     case ItemType.cast:
-                        SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg("投げて使うようだ", 1.4f);
+                        SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg("投げて使うようだ", 1.4f);
                         break;
                     case ItemType.eqp:
                         eqpItem(invBtns[temp_i].thisItem);
@@ -407,7 +407,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
                 // applies to shields further down.
                 if (crntWeapon != null && crntWeapon.IsCursed)
                 {
-                    SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg("呪いで装備を変更できない", 1.4f);
+                    SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg("呪いで装備を変更できない", 1.4f);
                     return;
                 }
 
@@ -418,7 +418,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
 
                 if (crntWeapon == ia)
                 {
-                    SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg(crntWeapon.getItemName() + "を外した", 1.4f);
+                    SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg(crntWeapon.getItemName() + "を外した", 1.4f);
                     crntWeapon = null;
                 }
                 else {
@@ -430,7 +430,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
 
                     if (crntWeapon.IsCursed)
                     {
-                        SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg(crntWeapon.getItemName() + "は呪われていた!", 1.4f);
+                        SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg(crntWeapon.getItemName() + "は呪われていた!", 1.4f);
                     }
                     else
                     {
@@ -444,7 +444,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
                             tColor = "<#f80>";
                         }
 
-                        SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg(
+                        SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg(
                 string.Format("{0}を装備した {1} {2}-> {3}", crntWeapon.getItemName()
                                                       , tPrev
                                                       , tColor
@@ -458,7 +458,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
             case EqpType.Shield:
                 if (crntShield != null && crntShield.IsCursed)
                 {
-                    SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg("呪いで装備を変更できない", 1.4f);
+                    SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg("呪いで装備を変更できない", 1.4f);
                     return;
                 }
 
@@ -467,7 +467,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
 
                 if (crntShield == ia)
                 {
-                    SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg(crntShield.getItemName() + "を外した", 1.4f);
+                    SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg(crntShield.getItemName() + "を外した", 1.4f);
                     crntShield = null;
                 }
                 else {
@@ -476,7 +476,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
                     crntShield = ia;
                     if (crntShield.IsCursed)
                     {
-                        SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg(crntShield.getItemName() + "は呪われていた!", 1.4f);
+                        SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg(crntShield.getItemName() + "は呪われていた!", 1.4f);
                     }
                     else
                     {
@@ -489,7 +489,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
                         {
                             tColor = "<#f80>";
                         }
-                        SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg(
+                        SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg(
               string.Format("{0}を装備した {1} {2}-> {3}", crntShield.getItemName()
                                                     , tPrev
                                                     , tColor
@@ -529,7 +529,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
             if (crntWeapon.IsCursed)
             {
                 crntWeapon.IsCursed = false;
-                SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg(
+                SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg(
       crntWeapon.getItemName() + "の呪いが解けた"
       , 1.4f);
             }
@@ -551,7 +551,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
             if (crntShield.IsCursed)
             {
                 crntShield.IsCursed = false;
-                SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg(
+                SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg(
       crntShield.getItemName() + "の呪いが解けた"
       , 1.4f);
             }
@@ -578,7 +578,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
 
         if (ia.IsCursed)
         {
-            SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg("呪いで使えない", 1.4f);
+            SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg("呪いで使えない", 1.4f);
             return;
         }
 
@@ -620,10 +620,10 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
                     isSucceed = forgeCrntWeapon(ia.fxVal[i]);
                     if (isSucceed)
                     {
-                        SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg("武器を強化しました", 1.4f);
+                        SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg("武器を強化しました", 1.4f);
                     }
                     else {
-                        SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg("武器を装備していません", 1.4f);
+                        SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg("武器を装備していません", 1.4f);
                     }
                     break;
 
@@ -631,11 +631,11 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
                     isSucceed = forgeCrntShield(ia.fxVal[i]);
                     if (isSucceed)
                     {
-                        SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg("防具を強化しました", 1.4f);
+                        SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg("防具を強化しました", 1.4f);
                     }
                     else
                     {
-                        SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg("防具を装備していません", 1.4f);
+                        SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg("防具を装備していません", 1.4f);
                     }
                     break;
 
@@ -846,7 +846,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
     {
         if (ia.IsCursed)
         {
-            SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg("呪いで使えない", 1.4f);
+            SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg("呪いで使えない", 1.4f);
             return;
         }
 
@@ -867,7 +867,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
     {
         if (ia.IsCursed)
         {
-            SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg("呪いで使えない", 1.4f);
+            SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg("呪いで使えない", 1.4f);
             return;
         }
 
@@ -899,7 +899,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
     {
         if (ia.IsCursed)
         {
-            SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg("呪いで使えない", 1.4f);
+            SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg("呪いで使えない", 1.4f);
             return;
         }
 
@@ -912,7 +912,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
     {
         if (ia.IsCursed)
         {
-            SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg("呪いで使えない", 1.4f);
+            SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg("呪いで使えない", 1.4f);
             return;
         }
 
@@ -971,7 +971,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
         if (crntExp >= nextExp)
         {
             crntLv++;
-            SingletonMonoBehaviour<ViewMgr>.Instance.showAlartMsg("Level up", 1.4f);
+            SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg("Level up", 1.4f);
             // Subtract using the old threshold before nextExp is recomputed for the new level.
             crntExp -= nextExp;
             nextExp = calcNextExp(crntLv);

@@ -43,7 +43,7 @@ public class ViewMgr : SingletonMonoBehaviour<ViewMgr>
     [SerializeField] public DispelPnlCtrl dispelPnl;
 
     // メッセージ
-    [Tooltip("警告メッセージ"), SerializeField] public TextMeshProUGUI alartTMP;
+    [Tooltip("警告メッセージ"), SerializeField] public TextMeshProUGUI alertTMP;
     [Tooltip("階層メッセージ"), SerializeField] public TextMeshProUGUI floorMsgTMP;
     [Tooltip("コンボメッセージ"), SerializeField] public TextMeshProUGUI comboTMP;
     [Tooltip("ログ"), SerializeField] public TextMeshProUGUI logTMP;
@@ -115,7 +115,7 @@ public class ViewMgr : SingletonMonoBehaviour<ViewMgr>
             {
                 if (!DngnMgr.Instance.dngnIsUnlocked(tDngnID))
                 {
-                    showAlartMsg("まだ解放されていません", 1.4f);
+                    showAlertMsg("まだ解放されていません", 1.4f);
                     return;
                 }
                 showMainMenu(false);
@@ -136,7 +136,7 @@ public class ViewMgr : SingletonMonoBehaviour<ViewMgr>
         howToPlayImg.OnPointerClickAsObservable().Subscribe(x => howToPlayImg.gameObject.SetActive(false));
 
         //最初はメインメニューだけを表示
-        new[] { alartTMP, floorMsgTMP, comboTMP, playerPopupTMP, hungerPopupTMP }.ToList().ForEach(x => x.gameObject.SetActive(false));
+        new[] { alertTMP, floorMsgTMP, comboTMP, playerPopupTMP, hungerPopupTMP }.ToList().ForEach(x => x.gameObject.SetActive(false));
         new[] { playerMenuPnl, resultPnl, howToPlayImg.gameObject }.ToList().ForEach(x => x.SetActive(false));
         cntnPnl.initPnl();
         mergePnl.initPnl();
@@ -185,9 +185,9 @@ public class ViewMgr : SingletonMonoBehaviour<ViewMgr>
 
     #region メッセージ
 
-    public void showAlartMsg(string msg, float time = 1.4f)
+    public void showAlertMsg(string msg, float time = 1.4f)
     {
-        tShowMsg(alartTMP, msg, time);
+        tShowMsg(alertTMP, msg, time);
     }
 
     public void showFloorMsg(string msg, float time)

@@ -46,7 +46,7 @@ public class DataRulesTests
         Assert.All(cntns, x => Assert.True(x.IsCursed && x.IsUnknown));
         TestGame.give(cntns[0], 0);
         scene.click("inv0");
-        Assert.Equal("呪いで使えない", scene.text("alart"));
+        Assert.Equal("呪いで使えない", scene.text("alert"));
     }
 
     [Fact]

@@ -92,7 +92,7 @@ public class FloorTests
         Assert.False(DngnMgr.Instance.tileAttrs[10].EnemyIsAlive);
         Assert.Contains("大ネズミを倒した\n10経験値を入手した", scene.text("log"));
         Assert.Equal("Lv 2", scene.text("lv"));
-        Assert.Equal("Level up", scene.text("alart"));
+        Assert.Equal("Level up", scene.text("alert"));
         Assert.Equal(1, DngnMgr.Instance.enemyTotal);
         Assert.False(scene.shown("tile10.enemy"));
     }
@@ -132,7 +132,7 @@ public class FloorTests
         for (int i = 1; i < GameScene.invNum; i++) TestGame.give(TestGame.item("bread"));
         TestGame.setTile(6, obj: TestGame.item("bomb"));
         scene.click("tile6");
-        Assert.Equal("Full Inventory", scene.text("alart"));
+        Assert.Equal("Full Inventory", scene.text("alert"));
         Assert.True(DngnMgr.Instance.tileAttrs[6].HasObj);
         Assert.Equal("1<sprite=5>", scene.text("turn"));
     }
@@ -148,7 +148,7 @@ public class FloorTests
         Assert.Equal(2, DngnMgr.Instance.crntFloorNum);
         Assert.Equal("2F", scene.text("floor"));
         Assert.Equal("草原 2F", scene.text("floorMsg"));
-        Assert.Equal("Mid Boss Warning!!", scene.text("alart"));
+        Assert.Equal("Mid Boss Warning!!", scene.text("alert"));
         Assert.True(PlayerPrefs.HasKey("ContinueData"));
 
         // Seed 5 puts a door on the forest's 3F at the stair's tile: the player stays on 3F.
@@ -208,7 +208,7 @@ public class FloorTests
 
         scene.click("tile12");
         Assert.True(DngnMgr.Instance.dngnIsUnlocked(1));
-        Assert.Equal("森が解放されました", scene.text("alart"));
+        Assert.Equal("森が解放されました", scene.text("alert"));
         Assert.True(scene.shown("result"));
         Assert.Contains("ボス 1", scene.text("resultText"));
     }

@@ -39,12 +39,12 @@ public class InventoryTests
         var weapon = TestGame.give(TestGame.eqp("Weapon1"), 1);
 
         scene.click("inv0");
-        Assert.Equal("武器を装備していません", scene.text("alart"));
+        Assert.Equal("武器を装備していません", scene.text("alert"));
         Assert.Contains(stone, PlayerMgr.Instance.itemList);
 
         scene.click("inv1");
         scene.click("inv0");
-        Assert.Equal("武器を強化しました", scene.text("alart"));
+        Assert.Equal("武器を強化しました", scene.text("alert"));
         Assert.Equal(1, weapon.forgeNum);
         Assert.Equal("9", scene.text("atk"));
         Assert.DoesNotContain(stone, PlayerMgr.Instance.itemList);
@@ -61,20 +61,20 @@ public class InventoryTests
         TestGame.give(cursed, 2);
 
         scene.click("inv0");
-        Assert.Equal("ショートソードを装備した 4 <#4f4>-> 8", scene.text("alart"));
+        Assert.Equal("ショートソードを装備した 4 <#4f4>-> 8", scene.text("alert"));
         Assert.Equal("8", scene.text("atk"));
         Assert.True(scene.shown("inv0.eqped"));
         scene.click("inv1");
         Assert.Equal("4", scene.text("def"));
         scene.click("inv0");
-        Assert.Equal("ショートソードを外した", scene.text("alart"));
+        Assert.Equal("ショートソードを外した", scene.text("alert"));
         Assert.Equal("4", scene.text("atk"));
         Assert.False(scene.shown("inv0.eqped"));
 
         scene.click("inv2");
-        Assert.Equal("ダガーは呪われていた!", scene.text("alart"));
+        Assert.Equal("ダガーは呪われていた!", scene.text("alert"));
         scene.click("inv0");
-        Assert.Equal("呪いで装備を変更できない", scene.text("alart"));
+        Assert.Equal("呪いで装備を変更できない", scene.text("alert"));
         scene.click("inv2");
         Assert.True(cursed.IsEquiped);
         Assert.Equal("6", scene.text("atk"));
@@ -89,7 +89,7 @@ public class InventoryTests
         potion.IsCursed = true;
 
         scene.click("inv0");
-        Assert.Equal("呪いで使えない", scene.text("alart"));
+        Assert.Equal("呪いで使えない", scene.text("alert"));
         Assert.Equal("10/33", scene.text("hp"));
         Assert.Contains(potion, PlayerMgr.Instance.itemList);
     }

@@ -27,17 +27,17 @@ public class ItemPnlTests
         scene.click("inv0");
         Assert.True(scene.shown("identifyPnl"));
         scene.click("identifyDo");
-        Assert.Equal("鑑定するアイテムがありません。", scene.text("alart"));
+        Assert.Equal("鑑定するアイテムがありません。", scene.text("alert"));
         Assert.True(scene.shown("identifyPnl"));
 
         scene.drag("inv1", "identifyBg");
         scene.drag("inv1", "identifyBg");
-        Assert.Equal("すでに選択されています", scene.text("alart"));
+        Assert.Equal("すでに選択されています", scene.text("alert"));
         Assert.Equal("選択中", scene.text("inv1.ul"));
         scene.drag("inv2", "identifyBg");
         scene.click("identifyDo");
 
-        Assert.Equal("鑑定しました", scene.text("alart"));
+        Assert.Equal("鑑定しました", scene.text("alert"));
         Assert.False(scene.shown("identifyPnl"));
         Assert.Equal("パン", scene.text("inv1.name"));
         Assert.Equal("ダガー", scene.text("inv2.name"));
@@ -59,12 +59,12 @@ public class ItemPnlTests
         scene.click("inv0");
         scene.drag("inv1", "dispelBg");
         scene.click("dispelDo");
-        Assert.Equal("解呪しました", scene.text("alart"));
+        Assert.Equal("解呪しました", scene.text("alert"));
         Assert.False(weapon.IsCursed);
         Assert.Single(PlayerMgr.Instance.itemList);
 
         scene.click("inv1");
-        Assert.Equal("ショートソードを外した", scene.text("alart"));
+        Assert.Equal("ショートソードを外した", scene.text("alert"));
         Assert.False(weapon.IsEquiped);
     }
 
@@ -97,15 +97,15 @@ public class ItemPnlTests
 
         scene.click("inv0");
         scene.click("mergeDo");
-        Assert.Equal("合成するアイテムがありません。", scene.text("alart"));
+        Assert.Equal("合成するアイテムがありません。", scene.text("alert"));
         scene.drag("inv3", "mergeBg");
-        Assert.Equal("装備品を入れてください", scene.text("alart"));
+        Assert.Equal("装備品を入れてください", scene.text("alert"));
         scene.drag("inv1", "mergeBg");
         scene.drag("inv2", "mergeBg");
         Assert.Equal(GameMgr.rarityCol[0] + "ショートソード</color>", scene.text("mergeBase.name"));
         scene.click("mergeDo");
 
-        Assert.Equal("合成しました", scene.text("alart"));
+        Assert.Equal("合成しました", scene.text("alert"));
         Assert.Equal(new[] { ModType.xPlant, ModType.Cross, ModType.Hit }, baseItem.modList);
         Assert.Equal(GameMgr.rarityCol[2] + "ショートソード</color>", scene.text("inv1.name"));
         Assert.Equal(baseItem.getModStr() + " " + des + "基本攻撃力[" + baseItem.atk + "]", baseItem.getItemDes());

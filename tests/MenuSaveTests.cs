@@ -18,7 +18,7 @@ public class MenuSaveTests
         var scene = TestGame.start(prefs);
         scene.click("crntChar");
         scene.click("char2");
-        Assert.Equal("使用できません。", scene.text("alart"));
+        Assert.Equal("使用できません。", scene.text("alert"));
         scene.click("char1");
         Assert.StartsWith("剣士", scene.text("charSel.text"));
         scene.click("charOk");
@@ -53,7 +53,7 @@ public class MenuSaveTests
         var scene = TestGame.start();
         Assert.Equal("???", scene.text("dngn1.label"));
         scene.click("dngn1");
-        Assert.Equal("まだ解放されていません", scene.text("alart"));
+        Assert.Equal("まだ解放されていません", scene.text("alert"));
         Assert.True(scene.shown("mainMenu"));
         Assert.False(scene.shown("dngnTiles"));
     }
