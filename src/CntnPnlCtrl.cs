@@ -248,11 +248,11 @@ public class CntnPnlCtrl : MonoBehaviour
         if (thisCntn == null) { return ; }
 
         //インベントリから、指定スロットにあるアイテム検索
-        ItemAttr tItemER =
+        ItemAttr tItem =
             thisCntn.itemList.Find(x => x.getInvSlot() == slotFrom);
-        if (tItemER != null)
+        if (tItem != null)
         {
-            tItemER.setInvSlot(slotTo, InvType.cntn);        //移動
+            tItem.setInvSlot(slotTo, InvType.cntn);        //移動
         }
     }
 

@@ -225,17 +225,16 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 		for( int i=0; i<stage.Length; i++ ){
 			var crntTileAttrs = new TileAttr();
 
-			//オブジェクトのタイプを決める
-			int objType=0;
-			// Weights 10,10,0.5 with offset 1 give objType mostly 1 or 2, rarely 3.
-			objType=GameMgr.tWeightedIndex(new List<float>(){10, 10, 0.5f},1);
+			//草の種類を決める
+			// Weights 10,10,0.5 with offset 1 give grassID mostly 1 or 2, rarely 3.
+			int grassID=GameMgr.tWeightedIndex(new List<float>(){10, 10, 0.5f},1);
 			ItemAttr crntItemAttrs=null;
 			EnemyAttr crntEnemyAttrs=null;
 
 			//ドアが出現しやすいよう調整
-			float dainAppearCoef=1f-Mathf.Pow(0.87f,crntDoorNum);
-			if(UnityEngine.Random.value<=dainAppearCoef){
-				objType=0;
+			float doorAppearCoef=1f-Mathf.Pow(0.87f,crntDoorNum);
+			if(UnityEngine.Random.value<=doorAppearCoef){
+				grassID=0;
 			}
 
 			switch( stage[i] ){
@@ -258,21 +257,21 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 					else if( crntFloorData.isMidBoss ){
 						crntEnemyAttrs=createEnemy( EnemyType.MidBoss );
 					}
-					objType=1;
+					grassID=1;
 					break;
 
 				case GroundType.door:
 					crntItemAttrs=createRandomItem();
 					crntEnemyAttrs=createEnemy( EnemyType.Mob );
-					objType=1;
+					grassID=1;
 					break;
 
 				case GroundType.portal:
-					objType=1;
+					grassID=1;
 					break;
 			}
 
-			crntTileAttrs.setTile( (int)stage[i], crntItemAttrs, crntEnemyAttrs, objType );
+			crntTileAttrs.setTile( (int)stage[i], crntItemAttrs, crntEnemyAttrs, grassID );
 			tileAttrs.Add(crntTileAttrs);
 		}
 		tilePnl.setPnl( tileAttrs );
@@ -326,15 +325,15 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 		var indexList = stage.Select( (gt,i)=>new {GT=gt,Index=i}).Where( x=>x.GT== GroundType.ground).Select( x=>x.Index).ToList();
 
 		//ドアが出現しやすいよう調整
-		float dainAppearCoef=Mathf.Pow(0.87f,crntDoorNum);
+		float doorAppearCoef=Mathf.Pow(0.87f,crntDoorNum);
 		if( crntDoorNum>=4 ){
-			dainAppearCoef*=0.5f;
+			doorAppearCoef*=0.5f;
 		}
 
 		//ドア
-		int dainIndex = indexList[UnityEngine.Random.Range(0,indexList.Count)];
-		if( UnityEngine.Random.value<dainAppearCoef && !crntFloorData.IsBossOrMidBoss ){
-			stage[dainIndex] = GroundType.door;
+		int doorIndex = indexList[UnityEngine.Random.Range(0,indexList.Count)];
+		if( UnityEngine.Random.value<doorAppearCoef && !crntFloorData.IsBossOrMidBoss ){
+			stage[doorIndex] = GroundType.door;
 		}
 
 		//階段
@@ -440,8 +439,8 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 			ret.enmType=EnemyType.MidBoss;
 		}
 		else if( UnityEngine.Random.value<enemyEnterRate){//通常敵
-			int enemyXtype = GameMgr.tWeightedIndex( crntFloorData.enemyRate, 0 );
-			string enemyID = crntFloorData.enemyList[enemyXtype];
+			int enemyIndex = GameMgr.tWeightedIndex( crntFloorData.enemyRate, 0 );
+			string enemyID = crntFloorData.enemyList[enemyIndex];
 
 			if( crntDoorNum>0 ){//ドアを出現させている場合
 				// In side rooms each spawned mob becomes the floor's elite with chance
@@ -470,9 +469,9 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 		floorTMP.SetText( floorTxt );
 
 		FloorAttr ret = new FloorAttr();
-		var hoge = DngnData.Instance.GetRow( "dngn"+dngnID );
-		ret.cursedRate=hoge._cursedRate;
-		ret.unknownRate=hoge._unknownRate;
+		var dngnData = DngnData.Instance.GetRow( "dngn"+dngnID );
+		ret.cursedRate=dngnData._cursedRate;
+		ret.unknownRate=dngnData._unknownRate;
 
 		// Only dungeon IDs 0–5 have floor tables. Any other ID leaves the FloorAttr without floor
 		// settings. A floor with both a boss and a mid-boss gets only the boss.
@@ -1093,8 +1092,8 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 			return;
 		}
 		
-		var landName = DngnData.Instance.GetRow( "dngn"+nextDngnID );
-		SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg( landName._name[SingletonMonoBehaviour<GameMgr>.Instance.getLangIndex()]+ "が解放されました" ,1.4f);
+		var nextDngnData = DngnData.Instance.GetRow( "dngn"+nextDngnID );
+		SingletonMonoBehaviour<ViewMgr>.Instance.showAlertMsg( nextDngnData._name[SingletonMonoBehaviour<GameMgr>.Instance.getLangIndex()]+ "が解放されました" ,1.4f);
 
 		// Sets the flag to 1 even if the dungeon was already reached further.
 		dngnUnlockFlgs[nextDngnID]=1;
@@ -1146,8 +1145,8 @@ public class DngnMgr : SingletonMonoBehaviour<DngnMgr>{
 		// Requires at least one ModData row whose _modType matches the trigger name; an empty list
 		// makes the index throw.
 		var pickupList = ModData.Instance.Rows.Where( x=>x._modType==trg.ToString() ).Select( x=>x._modUID ).ToList();
-		string pickupEqpStr = pickupList[ UnityEngine.Random.Range(0,pickupList.Count) ];
-		return GameMgr.tStrToEnum<ModType>( pickupEqpStr );
+		string pickupModStr = pickupList[ UnityEngine.Random.Range(0,pickupList.Count) ];
+		return GameMgr.tStrToEnum<ModType>( pickupModStr );
 	}
 
 	//隣接するマスが存在するか

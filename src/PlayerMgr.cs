@@ -927,13 +927,13 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
     /// </summary>
     public bool canOpenItemPnl()
     {
-        bool isSucceed = false;
+        bool isPnlOpen = false;
 
-        isSucceed |= mergePnl.gameObject.activeSelf;
-        isSucceed |= identifyPnl.gameObject.activeSelf;
-        isSucceed |= dispelPnl.gameObject.activeSelf;
+        isPnlOpen |= mergePnl.gameObject.activeSelf;
+        isPnlOpen |= identifyPnl.gameObject.activeSelf;
+        isPnlOpen |= dispelPnl.gameObject.activeSelf;
 
-        return !isSucceed;
+        return !isPnlOpen;
     }
 
     public void updatePlayerInfo()
