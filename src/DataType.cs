@@ -167,8 +167,7 @@ public class ItemAttr {
   }
 
   public string getDurabilityStr() {
-    string str = durability.ToString();
-    return str;
+    return durability.ToString();
   }
 
   public void setEqpFlag(bool isEquiped) {
@@ -326,10 +325,7 @@ public class ItemAttr {
   }
 
   public string getItemInfoStr() {
-    string itemName = getItemName();
-    string itemDes = getItemDes();
-    string infoStr = string.Format("{0} : {1}", itemName, itemDes);
-    return infoStr;
+    return string.Format("{0} : {1}", getItemName(), getItemDes());
   }
 }
 
@@ -569,9 +565,7 @@ public class EnemyAttr {
   }
 
   public int getAtk() {
-    int eaATk = atk;
-
-    return eaATk;
+    return atk;
   }
 
   // Buff
@@ -682,8 +676,7 @@ public class AtkAttr {
 
   public AtkAttr Clone() {
     // Shallow copy: the clone shares modList with the original.
-    AtkAttr atkAttr = (AtkAttr)MemberwiseClone();
-    return atkAttr;
+    return (AtkAttr)MemberwiseClone();
   }
 }
 
@@ -740,8 +733,7 @@ public class FloorAttr {
 
   public int getRandomItemIndex() {
     // With an empty item list this returns 0, which is not a valid index.
-    int index = UnityEngine.Random.Range(0, this.itemIDs.Count);
-    return index;
+    return UnityEngine.Random.Range(0, this.itemIDs.Count);
   }
 }
 

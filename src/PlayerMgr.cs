@@ -335,7 +335,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
         perkList.AddRange(tData._perkItem);
 
         // The threshold is recomputed from the saved level. crntExp is kept as it is.
-        nextExp = nextExp = calcNextExp(crntLv);
+        nextExp = calcNextExp(crntLv);
 
         crntWeapon = null;
         crntShield = null;
@@ -983,8 +983,7 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
     {
         // Experience needed to reach the next level from level lv: ceil(0.5 * (lv² - lv + 2)) *
         // 10. Lv 1 gives 10, Lv 2 gives 20, Lv 3 gives 40, Lv 4 gives 70.
-        int tRslt = Mathf.CeilToInt(0.5f * (lv * lv - lv + 2)) * 10;
-        return tRslt;
+        return Mathf.CeilToInt(0.5f * (lv * lv - lv + 2)) * 10;
     }
 
     public int getPlayerAtk()
