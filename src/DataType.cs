@@ -340,10 +340,10 @@ public class TileAttr {
   private EnemyAttr enm;
 
   // 設置か
-  public bool HasGround { get { return gnd > -1; } }
-  public bool HasStair { get { return gnd == 1; } }
-  public bool HasDoor { get { return gnd == 2; } }
-  public bool HasPortal { get { return gnd == 3; } }
+  public bool HasGround { get { return gnd > (int)GroundType.water; } }
+  public bool HasStair { get { return gnd == (int)GroundType.stair; } }
+  public bool HasDoor { get { return gnd == (int)GroundType.door; } }
+  public bool HasPortal { get { return gnd == (int)GroundType.portal; } }
 
 
   /// <summary>
@@ -763,7 +763,7 @@ public enum EnemyType { Mob, Elite, MidBoss, Boss }
 
 public enum FamilyType { Plant, Animal, Insect, Reptile, Floating, Aquatic, Element, Undead, Evil }
 
-// Values match TileAttr's HasGround, HasStair, HasDoor and HasPortal.
+// TileAttr.gnd holds these values as int.
 public enum GroundType { water = -1, ground = 0, stair = 1, door = 2, portal = 3 }
 
 public enum SklTrigger { OnVisible, OnDeath }
